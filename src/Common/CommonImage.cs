@@ -6,7 +6,6 @@ using BlockPuzzle.ScreenSystem;
 using BlockPuzzle.Elements;
 using BlockPuzzle.MathHelpers;
 using BlockPuzzle.Managers;
-using BlockPuzzle.Structures;
 
 namespace BlockPuzzle.Common
 {
@@ -26,7 +25,7 @@ namespace BlockPuzzle.Common
 		/// <summary>
 		/// Delegate for getting texture when no texture is set
 		/// </summary>
-		private GetTextureDelegate _getTextureDelegate;
+		private CommonImageButton.GetTextureDelegate _getTextureDelegate;
 		/// <summary>
 		/// Constructor
 		/// </summary>
@@ -47,7 +46,7 @@ namespace BlockPuzzle.Common
 		/// <param name="ownPosition"></param>
 		/// <param name="texture"></param>
 		/// <param name="getTextureDelegate"></param>
-		public CommonImage(BaseScreen ownerScreen, Vector2 ownSize, Vector2 ownPosition, Texture2D texture, GetTextureDelegate getTextureDelegate) :
+		public CommonImage(BaseScreen ownerScreen, Vector2 ownSize, Vector2 ownPosition, Texture2D texture, CommonImageButton.GetTextureDelegate getTextureDelegate) :
 			base(ownerScreen, ownSize, ownPosition)
 		{	
 			this.Texture = texture;

@@ -4,7 +4,6 @@ using System.Xml.Serialization;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using BlockPuzzle.ScreenSystem;
-using BlockPuzzle.Record;
 using BlockPuzzle.Managers;
 using BlockPuzzle.Enums;
 using BlockPuzzle.MathHelpers;

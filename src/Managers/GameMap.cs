@@ -157,7 +157,7 @@ namespace BlockPuzzle.Managers
 
             this.ValidateBrickElement(brick);
             
-            if (brick.State != BrickElement.States.Default)
+            if (brick.State != BrickState.Vertical)
             {                
                 return;
             }
@@ -183,7 +183,7 @@ namespace BlockPuzzle.Managers
             {
                 this.Score2 += b.Value;                
 
-                if (Settings.Inst.LastPlayer2Mode == AIPlayerTypes.Player &&
+                if (Settings.Inst.LastPlayer2Mode == (int)Player2Mode.Player &&
                     b.Value > 0)
                 {                    
                     SoundManager.Inst.PlaySound(SoundManager.Inst.MagicWand);

@@ -16,6 +16,8 @@ namespace BlockPuzzle.Managers
 
         private MouseState _previousMouseState;
         private GamePadState _previousGamePadState;
+        private KeyboardState _previousKeyboardState;
+        private KeyboardState _lastKeyboardState;
 
         #endregion
 
@@ -57,9 +59,11 @@ namespace BlockPuzzle.Managers
         {
             this._previousGamePadState = this.LastGamePadState;
             this._previousMouseState = this.LastMouseState;
+            this._previousKeyboardState = this._lastKeyboardState;
 
             this.LastMouseState = Mouse.GetState();
             this.LastGamePadState = GamePad.GetState(PlayerIndex.One);
+            this._lastKeyboardState = Keyboard.GetState();
 
             TouchCollection touchCollection = TouchPanel.GetState();
 
@@ -90,14 +94,16 @@ namespace BlockPuzzle.Managers
         }
 
         /// <summary>
-        /// checks if user pressed a spec key on a game pad
+        /// checks if user pressed a spec key on a game pad; on the desktop Escape is the phone's Back key
         /// </summary>
         /// <param name="button"></param>
         /// <returns></returns>
         public bool IsNewGamePadButtonPressed(Buttons button)
         {
             return this.LastGamePadState.IsButtonDown(button) &&
-                    this._previousGamePadState.IsButtonUp(button);
+                    this._previousGamePadState.IsButtonUp(button) ||
+                    (button == Buttons.Back && this._lastKeyboardState.IsKeyDown(Keys.Escape) &&
+                    this._previousKeyboardState.IsKeyUp(Keys.Escape));
         }
 
         /// <summary>

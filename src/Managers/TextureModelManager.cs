@@ -188,11 +188,11 @@ namespace BlockPuzzle.Managers
                 //
                 if (resetRotation != null)
                 {
-                    bone.Transform *= Matrix.Transform(bone.Transform, (Quaternion)resetRotation);
+                    bone.Transform *= bone.Transform * Matrix.CreateFromQuaternion((Quaternion)resetRotation);
                 }
                 else
                 {
-                    bone.Transform *= Matrix.Transform(bone.Transform, rotation);
+                    bone.Transform *= bone.Transform * Matrix.CreateFromQuaternion(rotation);
                 }
 
                 //

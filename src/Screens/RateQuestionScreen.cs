@@ -2,7 +2,6 @@ using System;
 using Microsoft.Xna.Framework;
 using BlockPuzzle.ScreenSystem;
 using BlockPuzzle.Common;
-using BlockPuzzle.PhoneSettings;
 using Microsoft.Xna.Framework.Input;
 using BlockPuzzle.Managers;
 using BlockPuzzle.Screens.Menu;
