@@ -66,6 +66,10 @@ namespace BlockPuzzle.Managers
             this._lastKeyboardState = Keyboard.GetState();
 
             TouchCollection touchCollection = TouchPanel.GetState();
+            if (TouchPanel.EnableMouseTouchPoint && touchCollection.Count == 0)
+            {
+                touchCollection = this.getMouseTouchCollection();
+            }
 
             // check removed touches 
 
@@ -114,6 +118,28 @@ namespace BlockPuzzle.Managers
         {
             return this.LastMouseState.LeftButton == ButtonState.Pressed &&
                     this._previousMouseState.LeftButton == ButtonState.Released;
+        }
+
+        #endregion
+
+        #region Private functions...
+
+        /// <summary>
+        /// the desktop's touch panel reports no mouse, so the left button is turned into one touch here
+        /// </summary>
+        /// <returns></returns>
+        private TouchCollection getMouseTouchCollection()
+        {
+            bool isDown = this.LastMouseState.LeftButton == ButtonState.Pressed;
+            bool wasDown = this._previousMouseState.LeftButton == ButtonState.Pressed;
+
+            if (!isDown && !wasDown)
+            {
+                return new TouchCollection();
+            }
+
+            TouchLocationState state = !isDown ? TouchLocationState.Released : (wasDown ? TouchLocationState.Moved : TouchLocationState.Pressed);
+            return new TouchCollection(new[] { new TouchLocation(0, state, new Vector2(this.LastMouseState.X, this.LastMouseState.Y)) });
         }
 
         #endregion
