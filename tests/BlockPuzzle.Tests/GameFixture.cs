@@ -46,7 +46,7 @@ namespace BlockPuzzle.Tests
 
         public void Dispose()
         {
-            Game.Dispose();
+            // The game is not disposed: SDL does not shut down from the runner's other thread.
             Directory.Delete(_dataHome, true);
         }
 
