@@ -74,13 +74,13 @@ namespace BlockPuzzle.Screens.Menu
             for (int i = 0; i < LEVELS_IN_WORLD; i++)
             {
                 int index = i;
-                Vector2 position = new Vector2(175 + (i % LEVELS_IN_ROW) * 90, 260 + (i / LEVELS_IN_ROW) * 75);
+                Vector2 position = new Vector2(175 + (i % LEVELS_IN_ROW) * 90, 255 + (i / LEVELS_IN_ROW) * 80);
 
                 _levelButtons[i] = new CommonImageButton(this, new Vector2(60, 60), position, TextureModelManager.Inst.MenuFrame60x60,
                     String.Empty, FontManager.Inst.B20, DEFAULT_TEXT_COLOR);
                 _levelButtons[i].Pressed += (s, e) => ScreenManager.AddScreen(new MainGameScreen(_world * LEVELS_IN_WORLD + index));
 
-                new CommonImage(this, new Vector2(56, 14), position + new Vector2(0, 40), null,
+                new CommonImage(this, new Vector2(56, 14), position + new Vector2(0, 37), null,
                     () => getStarTexture(_world * LEVELS_IN_WORLD + index));
             }
 
