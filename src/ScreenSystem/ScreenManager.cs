@@ -36,9 +36,9 @@ namespace BlockPuzzle.ScreenSystem
 
         private ScreenManager(Game game) : base(game)
         {
-            _graphics = new GraphicsDeviceManager(game);
-            _graphics.PreferredBackBufferWidth = 800;
-            _graphics.PreferredBackBufferHeight = 480;
+            GraphicsDeviceManager graphics = new GraphicsDeviceManager(game);
+            graphics.PreferredBackBufferWidth = 800;
+            graphics.PreferredBackBufferHeight = 480;
 
             Camera = new Camera(game);
         }
@@ -46,7 +46,6 @@ namespace BlockPuzzle.ScreenSystem
         #endregion
 
         #region Variables
-        private readonly GraphicsDeviceManager _graphics;
         private readonly List<BaseScreen> _screens = new List<BaseScreen>();
         private readonly List<BaseScreen> _screensToUpdate = new List<BaseScreen>();
         private bool _isContentLoaded;
