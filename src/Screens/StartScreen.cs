@@ -141,7 +141,7 @@ namespace BlockPuzzle.Screens
 					(Int32)((255 * this._duration.TotalMilliseconds/this._fadeOutDuration))
 					);
 				this._background.SetTextureColor(color);
-				this._text.SetTextColor(Color.Transparent);
+				this._text.SetTextColor(color);
 			}
 			
 			base.Update(gameTime, otherScreenHasFocus, coveredByOtherScreen);
