@@ -79,6 +79,7 @@ namespace BlockPuzzle.Elements
             _indexBuffer.SetData(_indices);
 
             _effect = new BasicEffect(ownerScreen.ScreenManager.GraphicsDevice);
+            _effect.EnableDefaultLighting();
 
             _effect.PreferPerPixelLighting = false;
             _effect.LightingEnabled = true;
@@ -103,7 +104,6 @@ namespace BlockPuzzle.Elements
             _effect.View = viewMatrix;
             _effect.Projection = projectionMatrix;
             
-            _effect.EnableDefaultLighting();
             _effect.PreferPerPixelLighting = false;
             _effect.SpecularColor = new Vector3(1, 1, 1);
             _effect.SpecularPower = 10;

@@ -9,6 +9,7 @@ using BlockPuzzle.Screens;
 using BlockPuzzle.Screens.Menu;
 using BlockPuzzle.ScreenSystem;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 using Xunit;
 
 namespace BlockPuzzle.Tests
@@ -84,6 +85,20 @@ namespace BlockPuzzle.Tests
                 Assert.Equal(c.To, state);
                 Assert.Equal(c.At, coords);
             }
+        }
+
+        [Fact]
+        public void ABoxOfVertices_IsDrawnInTheLightItWasGiven()
+        {
+            MainGameScreen game = _game.StartGame(0, Player2Mode.Player);
+            VerticesElement3D box = new VerticesElement3D(game, new Vector3(10, 2, 10));
+            _game.RunFrames(1);
+
+            BasicEffect effect = (BasicEffect)typeof(VerticesElement3D).GetField("_effect", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box);
+            Assert.Equal(Vector3.Normalize(new Vector3(1, -1, -1)), effect.DirectionalLight0.Direction);
+            Assert.Equal(new Vector3(0.66f, 0.66f, 0.66f), effect.DirectionalLight0.DiffuseColor);
+            Assert.Equal(new Vector3(0.5f, 0.5f, 0.5f), effect.AmbientLightColor);
+            game.RemoveElement(box);
         }
 
         [Fact]
