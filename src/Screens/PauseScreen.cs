@@ -90,7 +90,7 @@ namespace BlockPuzzle.Screens
             
 			this._showTargetButton = new CommonImageButton(this,
 					new Vector2(60, 60), new Vector2(440, 200), null,
-					(string)null, null,
+					null, null,
 					Color.White, getShowTargetTexture);
 			this._showTargetButton.Pressed += showTargetButton_Pressed;
 
@@ -102,12 +102,12 @@ namespace BlockPuzzle.Screens
 			
 			new CommonImageButton(this,
 					new Vector2(60, 60), new Vector2(520, 200), TextureModelManager.Inst.Sound,
-					(string)null, null,
+					null, null,
 					Color.White);
 
 			this._soundButton = new CommonImageButton(this,
 					new Vector2(60, 60), new Vector2(520, 200), null,
-					(string)null, null,
+					null, null,
 					Color.White, getSoundOnOffTexture);
 			this._soundButton.PlaySoundAfterPressing = true;
 			this._soundButton.Pressed += soundButton_Pressed;

@@ -110,7 +110,7 @@ namespace BlockPuzzle.Screens.Menu
             new CommonImage(this, size + new Vector2(12, 12), position, null,
                 () => isChosen() ? TextureModelManager.Inst.MenuFrame140x140 : null);
 
-            CommonImageButton button = new CommonImageButton(this, size, position, texture, (string)null, null, Color.White, getTextureDelegate);
+            CommonImageButton button = new CommonImageButton(this, size, position, texture, null, null, Color.White, getTextureDelegate);
             button.Pressed += (s, e) => choose();
         }
 
