@@ -683,7 +683,7 @@ namespace BlockPuzzle.Elements
 			// выставить ход
 			if ( setFirstPlayerTurn == true )
 			{
-				if ( Settings.Inst.LastPlayer2Mode == 0 )
+				if ( Settings.Inst.LastPlayer2Mode == (int)Player2Mode.Player )
 				{
 					// играть кирпич
 					if ( brick.State == BrickState.Vertical )

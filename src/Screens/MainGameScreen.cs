@@ -69,7 +69,7 @@ namespace BlockPuzzle.Screens
 				TextureModelManager.Inst.MenuFrame140x60, MainResources.Skip, FontManager.Inst.B22, MainMenuScreen.DEFAULT_TEXT_COLOR);
 			_skipButtonFirst.Pressed += skipButtonFirst_Pressed;
 
-			if (Settings.Inst.LastPlayer2Mode == 0)
+			if (Settings.Inst.LastPlayer2Mode == (int)Player2Mode.Player)
 			{
 				_skipButtonSecond = new CommonImageButton(this, new Vector2(100, 50), new Vector2(50, 455),
 					TextureModelManager.Inst.MenuFrame140x60, MainResources.Skip, FontManager.Inst.B22, MainMenuScreen.DEFAULT_TEXT_COLOR);
@@ -77,7 +77,7 @@ namespace BlockPuzzle.Screens
 				_skipButtonSecond.Pressed += skipButtonSecond_Pressed;
 			}
 
-			object[] positionPitchYaw = Settings.Inst.LastPlayer2Mode == 0
+			object[] positionPitchYaw = Settings.Inst.LastPlayer2Mode == (int)Player2Mode.Player
 				? LevelsCoordsManager.Inst.GetPositionPitchYawTwoBrainsMode(LevelNumber)
 				: LevelsCoordsManager.Inst.GetPositionPitchYaw(LevelNumber, IsTrialMode);
 			ScreenManager.Camera.Position = (Vector3)positionPitchYaw[0];
@@ -97,7 +97,7 @@ namespace BlockPuzzle.Screens
 			_lastLeftScore = GameMap.GetLeftScore();
 
 			//AI Player Only In One Brains Mode
-			if (Settings.Inst.LastPlayer2Mode != 0)
+			if (Settings.Inst.LastPlayer2Mode != (int)Player2Mode.Player)
 			{
 				AIPlayer = new AIPlayer(GameMap);
 			}
@@ -114,7 +114,7 @@ namespace BlockPuzzle.Screens
 				var adTop = 400;
 
 				#region
-				String adIds = "YOUR_AD_UNIT_ID";
+				String adIds = PhoneGame.AD_UNIT_IDS;
 				string[] adIdsStringArray = adIds.Split(';');
 				var trimedAdIdsArray = adIdsStringArray.Select(v => v.Trim()).ToArray();
 				String checkedAdId = trimedAdIdsArray[Helper.Inst.Random.Next(trimedAdIdsArray.Length)];
@@ -132,7 +132,7 @@ namespace BlockPuzzle.Screens
 
 				//Enable the banner - in this case the ad is set with "ShowOnPlacement = true", so the banner will display automatically 
 				//once the conditions are met, and we do not need to call _bannerAd.Show(); in our code.
-				AdGameComponent.Current.Enabled = Settings.Inst.LastPlayer2Mode != 0;
+				AdGameComponent.Current.Enabled = Settings.Inst.LastPlayer2Mode != (int)Player2Mode.Player;
 				#endregion
 			}
 		}
@@ -536,7 +536,7 @@ namespace BlockPuzzle.Screens
 			{
 				//It Is Brain Mode Variant
 				gameOver = true;
-				if (Settings.Inst.LastPlayer2Mode == 0)
+				if (Settings.Inst.LastPlayer2Mode == (int)Player2Mode.Player)
 				{
 					if (IsFreeOrTrial)
 					{
@@ -563,7 +563,7 @@ namespace BlockPuzzle.Screens
 			{
 				//It Is Brain Mode Variant
 				gameOver = true;
-				if (Settings.Inst.LastPlayer2Mode == 0)
+				if (Settings.Inst.LastPlayer2Mode == (int)Player2Mode.Player)
 				{
 					if (IsFreeOrTrial)
 					{
@@ -660,7 +660,7 @@ namespace BlockPuzzle.Screens
 			ScreenManager.SpriteBatch.DrawString(FontManager.Inst.R16, String.Format("{0}: {1}", MainResources.Available, _lastLeftScore),
 				new Vector2(450, 3), MainMenuScreen.DEFAULT_TEXT_COLOR);
 
-			if (Settings.Inst.LastPlayer2Mode == 0)
+			if (Settings.Inst.LastPlayer2Mode == (int)Player2Mode.Player)
 			{
 				ScreenManager.SpriteBatch.Draw(CT_BrickFirst,
 					new Rectangle(535, 445, SCORE_IMAGE_SIZE, SCORE_IMAGE_SIZE),
