@@ -60,163 +60,163 @@ namespace BlockPuzzle.Managers
         /// </summary>
         public object[] GetPositionPitchYawADFree(int level)
         {
-            int axisX = 90;
+            int axisYZ = 90;
             switch (level)
             {
                 // To tune a level, add or edit its case here. A level left out keeps the default
                 // below, which is also what negative numbers and numbers past the last case get.
                 case 0:
-                    axisX = 70;
+                    axisYZ = 70;
                     break;
                 case 1:
-                    axisX = 84;
+                    axisYZ = 84;
                     break;
                 case 2:
-                    axisX = 80;
+                    axisYZ = 80;
                     break;
                 case 4:
-                    axisX = 84;
+                    axisYZ = 84;
                     break;
                 case 5:
-                    axisX = 90;
+                    axisYZ = 90;
                     break;
                 case 6:
-                    axisX = 88;
+                    axisYZ = 88;
                     break;
                 case 9:
-                    axisX = 80;
+                    axisYZ = 80;
                     break;
                 case 11:
-                    axisX = 80;
+                    axisYZ = 80;
                     break;
                 case 12:
-                    axisX = 95;
+                    axisYZ = 95;
                     break;
                 case 13:
-                    axisX = 83;
+                    axisYZ = 83;
                     break;
                 case 17:
-                    axisX = 98;
+                    axisYZ = 98;
                     break;
                 case 18:
-                    axisX = 73;
+                    axisYZ = 73;
                     break;
                 case 20:
-                    axisX = 85;
+                    axisYZ = 85;
                     break;
                 case 22:
-                    axisX = 80;
+                    axisYZ = 80;
                     break;
                 case 25:
-                    axisX = 83;
+                    axisYZ = 83;
                     break;
                 case 27:
-                    axisX = 88;
+                    axisYZ = 88;
                     break;
                 case 30:
-                    axisX = 95;
+                    axisYZ = 95;
                     break;
                 case 31:
-                    axisX = 100;
+                    axisYZ = 100;
                     break;
                 case 33:
-                    axisX = 90;
+                    axisYZ = 90;
                     break;
                 case 34:
-                    axisX = 88;
+                    axisYZ = 88;
                     break;
                 case 35:
-                    axisX = 90;
+                    axisYZ = 90;
                     break;
                 case 36:
-                    axisX = 85;
+                    axisYZ = 85;
                     break;
                 case 37:
-                    axisX = 83;
+                    axisYZ = 83;
                     break;
                 case 38:
-                    axisX = 77;
+                    axisYZ = 77;
                     break;
                 case 39:
-                    axisX = 90;
+                    axisYZ = 90;
                     break;
                 case 40:
-                    axisX = 80;
+                    axisYZ = 80;
                     break;
                 case 41:
-                    axisX = 83;
+                    axisYZ = 83;
                     break;
                 case 42:
-                    axisX = 88;
+                    axisYZ = 88;
                     break;
                 case 43:
-                    axisX = 102;
+                    axisYZ = 102;
                     break;
                 case 44:
-                    axisX = 102;
+                    axisYZ = 102;
                     break;
                 case 45:
-                    axisX = 85;
+                    axisYZ = 85;
                     break;
                 case 48:
-                    axisX = 88;
+                    axisYZ = 88;
                     break;
                 case 49:
-                    axisX = 88;
+                    axisYZ = 88;
                     break;
                 case 50:
-                    axisX = 90;
+                    axisYZ = 90;
                     break;
                 case 51:
-                    axisX = 88;
+                    axisYZ = 88;
                     break;
                 case 52:
-                    axisX = 80;
+                    axisYZ = 80;
                     break;
                 case 53:
-                    axisX = 88;
+                    axisYZ = 88;
                     break;
                 case 54:
-                    axisX = 77;
+                    axisYZ = 77;
                     break;
                 case 55:
-                    axisX = 78;
+                    axisYZ = 78;
                     break;
                 case 56:
-                    axisX = 77;
+                    axisYZ = 77;
                     break;
                 case 57:
-                    axisX = 85;
+                    axisYZ = 85;
                     break;
                 case 58:
-                    axisX = 85;
+                    axisYZ = 85;
                     break;
                 case 59:
-                    axisX = 88;
+                    axisYZ = 88;
                     break;
                 case 60:
-                    axisX = 83;
+                    axisYZ = 83;
                     break;
 
                 // Levels above 60 are listed only where they differ from the default, so 62, 64
                 // and 66 to 68 use 93.
                 case 61:
-                    axisX = 112;
+                    axisYZ = 112;
                     break;
                 case 63:
-                    axisX = 97;
+                    axisYZ = 97;
                     break;
 
                 case 65:
-                    axisX = 90;
+                    axisYZ = 90;
                     break;
                 case 69:
-                    axisX = 102;
+                    axisYZ = 102;
                     break;
 
                 // Catches every level without a case, including 3, 7, 8, 10 and anything above 69.
                 default:
-                    axisX = 93;
+                    axisYZ = 93;
                     break;
             }
 
@@ -224,7 +224,7 @@ namespace BlockPuzzle.Managers
             // are boxed floats, so callers must unbox with exactly those types; unboxing to
             // another type, such as double, throws InvalidCastException. The second entry, -π/4,
             // and the third, 0, are the same for every level.
-            return new object[] { new Vector3(-5, axisX, axisX), -MathHelper.PiOver4, 0f };
+            return new object[] { new Vector3(-5, axisYZ, axisYZ), -MathHelper.PiOver4, 0f };
         }
         #endregion
 

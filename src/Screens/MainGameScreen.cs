@@ -89,10 +89,10 @@ namespace BlockPuzzle.Screens
 
 			GameMap = new GameMap(this);
 			Uri uri = new Uri(String.Format("/BlockPuzzle;component/Levels/Level_{0}.lvl", LevelNumber), UriKind.Relative);
-			StreamResourceInfo sreaminfo = Application.GetResourceStream(uri);
-			object blocks = Helper.Deserialize(sreaminfo.Stream);
+			StreamResourceInfo streamInfo = Application.GetResourceStream(uri);
+			object blocks = Helper.Deserialize(streamInfo.Stream);
 			GameMap.LoadElements((BlockTp[,])blocks);
-			sreaminfo.Stream.Close();
+			streamInfo.Stream.Close();
 
 			_lastLeftScore = GameMap.GetLeftScore();
 
@@ -181,24 +181,24 @@ namespace BlockPuzzle.Screens
 					throw new ArgumentException(String.Format("Invalid backgound id '{0}'. Expected 0-3", LevelNumber / 18));
 			}
 
-			Texture2D blockTexutre;
+			Texture2D blockTexture;
 			if (Settings.Inst.SkinMode == (int)SkinType.Wood)
 			{
 				CT_BrickFirst = localContentManager.Load<Texture2D>("Models/brick/brick_wood_vert");
 				CT_BrickSecond = localContentManager.Load<Texture2D>("Models/brick/brick_wood_horz");
-				blockTexutre = localContentManager.Load<Texture2D>("Models/block/block_wood");
+				blockTexture = localContentManager.Load<Texture2D>("Models/block/block_wood");
 			}
 			else if (Settings.Inst.SkinMode == (int)SkinType.Color)
 			{
 				CT_BrickFirst = localContentManager.Load<Texture2D>("Models/brick/brick_color_blue");
 				CT_BrickSecond = localContentManager.Load<Texture2D>("Models/brick/brick_color_red");
-				blockTexutre = localContentManager.Load<Texture2D>("Models/block/block_color_green");
+				blockTexture = localContentManager.Load<Texture2D>("Models/block/block_color_green");
 			}
 			else
 			{
 				CT_BrickFirst = localContentManager.Load<Texture2D>("Models/brick/brick_marble_light");
 				CT_BrickSecond = localContentManager.Load<Texture2D>("Models/brick/brick_marble_dark");
-				blockTexutre = localContentManager.Load<Texture2D>("Models/block/block_marble_1");
+				blockTexture = localContentManager.Load<Texture2D>("Models/block/block_marble_1");
 			}
 
 			CT_Blocks = new RenderTarget2D[11];
@@ -209,7 +209,7 @@ namespace BlockPuzzle.Screens
 				graphicsDevice.Clear(Color.Black);
 				var batch = new SpriteBatch(graphicsDevice);
 				batch.Begin();
-				batch.Draw(blockTexutre, Vector2.Zero, Color.White);
+				batch.Draw(blockTexture, Vector2.Zero, Color.White);
 				if (i > 0)
 				{
 					Color color;
@@ -228,8 +228,8 @@ namespace BlockPuzzle.Screens
 					float scale = 3 + (float) (2*(i - 1))/9;
 					SpriteFont font = FontManager.Inst.B32;
 					String text = i.ToString();
-					Vector2 middlePosition = font.MeasureString(text)*scale;
-					batch.DrawString(font, text, new Vector2(106 - middlePosition.X/2, 106 - middlePosition.Y/2), color,
+					Vector2 textSize = font.MeasureString(text)*scale;
+					batch.DrawString(font, text, new Vector2(106 - textSize.X/2, 106 - textSize.Y/2), color,
 						0, Vector2.Zero, scale,
 						SpriteEffects.None, 0);
 				}
