@@ -348,8 +348,7 @@ namespace BlockPuzzle.Screens
 
 			foreach (TouchData touchInfo in InputManager.Inst.LastTouchData)
 			{
-				TouchLocation triedTouchLocation = touchInfo.CurrentTouch;
-				if (triedTouchLocation.State == TouchLocationState.Released)
+				if (touchInfo.CurrentTouch.State == TouchLocationState.Released)
 				{
 					if (touchInfo.MovementDirection != MovementDirection.None)
 					{

@@ -47,24 +47,24 @@ namespace BlockPuzzle.Screens
             base.LoadContent();
 
             // background
-            CommonImage rateQuestionBackground = new CommonImage(this, new Vector2(520, 360), new Vector2(400, 240),
+            new CommonImage(this, new Vector2(520, 360), new Vector2(400, 240),
                 TextureModelManager.Inst.RateQuestionBackground);
 
             // text
-            CommonImageButton ratingHeader0 = new CommonImageButton(this, Vector2.Zero, new Vector2(250, 120), null, "If you like",
+            new CommonImageButton(this, Vector2.Zero, new Vector2(250, 120), null, "If you like",
                 FontManager.Inst.B24, Color.White);
 
-            CommonImageButton ratingHeader1 = new CommonImageButton(this, Vector2.Zero, new Vector2(480, 120), null, "Brick Puzzle 3D",
+            new CommonImageButton(this, Vector2.Zero, new Vector2(480, 120), null, "Brick Puzzle 3D",
                 FontManager.Inst.B28, MainMenuScreen.DEFAULT_TEXT_COLOR);
 
-            CommonImageButton ratingHeader2 = new CommonImageButton(this, Vector2.Zero, new Vector2(320, 200), null, "please rate it with",
+            new CommonImageButton(this, Vector2.Zero, new Vector2(320, 200), null, "please rate it with",
                 FontManager.Inst.B24, Color.White);
 
-            CommonImageButton ratingHeader3 = new CommonImageButton(this, Vector2.Zero, new Vector2(560, 200), null, "5 STARS",
+            new CommonImageButton(this, Vector2.Zero, new Vector2(560, 200), null, "5 STARS",
                 FontManager.Inst.B24, MainMenuScreen.DEFAULT_TEXT_COLOR);
             
             // stars
-            CommonImageButton star5 = new CommonImageButton(this, new Vector2(200, 40), new Vector2(400, 280),
+            new CommonImageButton(this, new Vector2(200, 40), new Vector2(400, 280),
                 TextureModelManager.Inst.Star5, String.Empty, null, MainMenuScreen.DEFAULT_TEXT_COLOR);
             
             // buttons
